@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Calls into the current Android activity through the UnityPlayer class; works only on Android.
+/// </summary>
+public class CallAndroidUtil {
+    private static CallAndroidUtil getInstance;
+
+    public static CallAndroidUtil GetInstance
+    {
+        get
+        {
+            if (getInstance == null)
+            {
+                getInstance = new CallAndroidUtil();
+            }
+
+            return getInstance;
+        }
+        set
+        {
+            getInstance = value;
+        }
+    }
+
+    public void CallAndroid(string method, params object[] args)
+    {
+        using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        {
+            using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                obj_Activity.Call(method, args);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The Java return value is requested as a UnityEngine.Object.
+    /// </summary>
+    public object CallAndroidReturn(string method, params object[] args)
+    {
+        using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        {
+            using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                UnityEngine.Object obj = obj_Activity.Call<UnityEngine.Object>(method,args);
+                return obj;
+            } 
+        }
+    }
+
+}
