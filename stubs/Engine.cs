@@ -511,7 +511,7 @@ namespace UnityEngine
             for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!engine && t.Assembly == from.GetType().Assembly && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
