@@ -299,8 +299,8 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Accepts the bus yaw within ±limit of the stop's yaw, across the 360° wrap. Example: a stop
-    /// at 5° with limit 15 gives limit_1 350 and limit_2 20, so yaw must lie in (350, 360) or (0,
-    /// 20). The bounds are exclusive.
+    /// at 5° with limit 15 gives limit_1 350 and limit_2 20, so yaw must lie in (350, 360) or [0,
+    /// 20). Yaw 0 is taken; the other bounds are exclusive.
     /// </summary>
     private void CheckAngle()
     {
@@ -337,7 +337,7 @@ public class PlayerController : MonoBehaviour
 
         if (limit_1 > limit_2)
         {
-            if ((selfAngle_y > limit_1 && selfAngle_y < 360) || (selfAngle_y < limit_2 && selfAngle_y > 0))
+            if ((selfAngle_y > limit_1 && selfAngle_y < 360) || (selfAngle_y < limit_2 && selfAngle_y >= 0))
             {
                 if (start != null)
                 {
