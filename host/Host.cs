@@ -38,7 +38,7 @@ public sealed class Host
             {
                 Command(words[0], words.Skip(1).ToArray(), line.Substring(words[0].Length).Trim());
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            catch (Exception e)
             {
                 output.WriteLine($"cannot do: {line} ({e.Message})");
             }

@@ -194,7 +194,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public void LookAt(Vector3 target)
@@ -425,7 +424,7 @@ namespace UnityEngine
             var c = new Coroutine { owner = owner, routine = routine, name = name };
             if (!owner.gameObject.activeInHierarchy)
             {
-                Err.WriteLine($"[error] Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Err.WriteLine($"[error] Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return c;
             }
             coroutines.Add(c);
@@ -511,7 +510,7 @@ namespace UnityEngine
             for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!engine && t.Assembly == from.GetType().Assembly && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }

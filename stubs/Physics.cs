@@ -47,7 +47,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1;
 
         /// <summary>A push away from the explosion, seen from upwardsModifier below it, fading to 0 at the radius.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
@@ -55,7 +54,7 @@ namespace UnityEngine
             var distance = Vector3.Distance(transform.position, explosionPosition);
             if (isKinematic || distance > explosionRadius) return;
             var from = explosionPosition - Vector3.up * upwardsModifier;
-            var push = explosionForce * (1 - distance / explosionRadius) / mass * Time.fixedDeltaTime;
+            var push = explosionForce * (1 - distance / explosionRadius) * Time.fixedDeltaTime;
             velocity = velocity + (transform.position - from).normalized * push;
         }
     }
@@ -64,7 +63,6 @@ namespace UnityEngine
     {
         public readonly Collider collider;
         public Collision(Collider collider) { this.collider = collider; }
-        public GameObject gameObject => collider.gameObject;
     }
 
     public static class Physics

@@ -44,8 +44,7 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) { }
     }
 
     public static class Mathf
@@ -68,7 +67,6 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float time => (float)clock;
         public static float deltaTime { get; private set; }
-        public static float unscaledTime => (float)realtime;
         public static float fixedDeltaTime => 0.02f;
         public static int frameCount { get; private set; }
 
@@ -121,6 +119,7 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
+            if (values.TryGetValue(key, out var old) && old == value) return;
             values[key] = value;
             dirty = true;
         }
@@ -155,13 +154,12 @@ namespace UnityEngine
     {
         public static int width => 1920;
         public static int height => 1080;
-        public static int sleepTimeout = SleepTimeout.SystemSetting;
+        public static int sleepTimeout;
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class QualitySettings
