@@ -52,14 +52,15 @@ public sealed class Host
         switch (name)
         {
             case "click": Click(args[0], rest.Substring(args[0].Length).Trim()); break;
-            case "type": Input<InputField>(args[0]).text = rest.Substring(args[0].Length).Trim(); break;
+            case "type": Find(args[0]).GetComponent<InputField>().text = rest.Substring(args[0].Length).Trim(); break;
             case "move": Move(args); break;
             case "push": Find(args[0]).GetComponent<Rigidbody>().velocity = Vector(args, 1); break;
             case "key":
                 var key = Enum.Parse<KeyCode>(args[0]);
-                UnityEngine.Input.held.Add(key);
-                Wait(Number(args[1]));
-                UnityEngine.Input.held.Remove(key);
+                var seconds = Number(args[1]);
+                Input.held.Add(key);
+                Wait(seconds);
+                Input.held.Remove(key);
                 break;
             case "wait": Wait(Number(args[0])); break;
             case "load":
@@ -75,15 +76,13 @@ public sealed class Host
         }
     }
 
-    /// <summary>The first object of that name, active ones first; null when there is none.</summary>
+    /// <summary>The first object of that name, active ones first.</summary>
     public GameObject Find(string name)
     {
         var found = Player.Objects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
         if (found == null) throw new ArgumentException("unknown object " + name);
         return found;
     }
-
-    T Input<T>(string name) => Find(name).GetComponent<T>();
 
     static float Number(string text) => float.Parse(text, Invariant);
     static Vector3 Vector(string[] args, int at) => new Vector3(Number(args[at]), Number(args[at + 1]), Number(args[at + 2]));
