@@ -208,7 +208,8 @@ namespace UnityEngine
         static float Wrap(float degrees)
         {
             var d = degrees % 360f;
-            return d < 0 ? d + 360f : d;
+            d = d < 0 ? d + 360f : d;
+            return d >= 360f ? 0 : d;
         }
     }
 
