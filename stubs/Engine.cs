@@ -91,7 +91,6 @@ namespace UnityEngine
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => owner.transform;
         public new string name { get => owner.name; set => owner.name = value; }
-        public string tag { get => owner.tag; set => owner.tag = value; }
         public bool CompareTag(string value) => owner.tag == value;
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
