@@ -79,7 +79,7 @@ public static class Scenes
         manager.backgroundMusic = Obj("BackgroundMusic").AddComponent<AudioSource>();
         selection._DialoguePanel = Dialogue("Dialogue", canvas, false);
         selection.citySelector = new Image[4];
-        for (int i = 0; i < 4; i++) selection.citySelector[i] = Picture("City" + (i + 1), manager.LevelSelectionPanel, "selected");
+        for (int i = 0; i < 4; i++) selection.citySelector[i] = Picture("City" + (i + 1), manager.LevelSelectionPanel, "selected", false);
         selection.routes = new RoutesSelection[0];
         selection.routeDetail = new RouteDetail[0];
         selection.titleImages = new Sprite[0];

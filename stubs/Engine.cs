@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
@@ -90,7 +90,7 @@ namespace UnityEngine
         [NonSerialized] GameObject owner;
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => owner.transform;
-        public new string name { get => owner.name; set => owner.name = value; }
+        public override string name { get => owner.name; set => owner.name = value; }
         public bool CompareTag(string value) => owner.tag == value;
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();

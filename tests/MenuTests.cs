@@ -52,6 +52,7 @@ public class MenuTests
         Assert.True(g.Active("StorePanel"));
         Assert.True(g.Active("StoreElements"));
         Assert.False(g.Active("StoreDialogue"));
+        Assert.Contains("_DialoguePanel=StoreDialogue", g.Do("state StoreElements"));
         Assert.False(g.Active("LoadingPanel"));
     }
 
@@ -61,6 +62,7 @@ public class MenuTests
         var g = new Play();
         g.Do("click MenuManager.ShowLevelSelection");
         Assert.True(g.Active("LevelSelectionPanel"));
+        Assert.DoesNotContain(true, new[] { 1, 2, 3, 4 }.Select(i => g["City" + i].activeSelf));
         g.Do("click LevelSelection.OnClickNext");
         Assert.Equal("请先选择出发城市", g.Text("DialogueText"));
         Assert.DoesNotContain("[scene]", g.Do("wait 3.1"));
