@@ -56,6 +56,7 @@ public class BusStop : MonoBehaviour {
     private void OnDisable()
     {
         psg.Clear();
+        count = 0;
     }
 
     void Update () {

@@ -35,7 +35,7 @@ public class CallAndroidUtil {
     }
 
     /// <summary>
-    /// The Java return value is requested as a UnityEngine.Object.
+    /// The Java return value is requested as an AndroidJavaObject.
     /// </summary>
     public object CallAndroidReturn(string method, params object[] args)
     {
@@ -43,7 +43,7 @@ public class CallAndroidUtil {
         {
             using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                UnityEngine.Object obj = obj_Activity.Call<UnityEngine.Object>(method,args);
+                AndroidJavaObject obj = obj_Activity.Call<AndroidJavaObject>(method,args);
                 return obj;
             } 
         }

@@ -256,8 +256,6 @@ public class GameManager : MonoBehaviour
         // showPause freezes time through the loading coroutine; OnClickResume sets timeScale back
         // to 1.
         showPause();
-
-        CallAndroidUtil.GetInstance.CallAndroid("pauseGame");
     }
     public void OnClickResume()
     {

@@ -12,7 +12,7 @@ public class LevelSelectionDemo : MonoBehaviour
             PlayerPrefs.SetInt("CurrentLevel", 1);
         }
 
-        if (!PlayerPrefs.HasKey("UnlockLevel"))
+        if (!PlayerPrefs.HasKey("UnlockLevel1"))
         {
             PlayerPrefs.SetInt("UnlockLevel1", 1);
         }
@@ -34,9 +34,12 @@ public class LevelSelectionDemo : MonoBehaviour
     }
     public void OnClickNext()
     {
-        // int.Parse throws on an empty or non-numeric field, and then neither the level is saved
-        // nor the loading screen shown.
-        PlayerPrefs.SetInt("CurrentLevel", int.Parse(LeveNo.text));
+        // An empty or non-numeric field keeps the saved level.
+        int level;
+        if (int.TryParse(LeveNo.text, out level))
+        {
+            PlayerPrefs.SetInt("CurrentLevel", level);
+        }
         // GetComponent only searches this GameObject, so MenuManager must sit beside this script.
         GetComponent<MenuManager>().LoadGamePlay();
     }

@@ -106,8 +106,8 @@ public class MenuManager : MonoBehaviour
     }
     public void OnclickPlay()
     {
-        StopCoroutine(Loading("Store"));
-        StartCoroutine(Loading("Store"));
+        StopCoroutine("Loading");
+        StartCoroutine("Loading", "Store");
         CallAndroidUtil.GetInstance.CallAndroid("playGame");
     }
 

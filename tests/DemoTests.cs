@@ -80,13 +80,14 @@ public class DemoTests
     {
         var g = Demo();
         Assert.Equal("1", g.Get<UnityEngine.UI.InputField>("LevelInput").text);
-        g.Do("type LevelInput", "click LevelSelectionDemo.OnClickNext");
-        Assert.Contains("[error] FormatException", g.Errors);
-        Assert.DoesNotContain("[scene]", g.Do("wait 4.1"));
         g.Do("click MenuManager.ShowLevelSelection", "click LevelSelectionDemo.onClickBack");
         Assert.True(g.Active("MenuPanel"));
         g.Do("type LevelInput 3", "click LevelSelectionDemo.OnClickNext");
         Assert.Contains("[scene] GamePlay", g.Do("wait 4.1"));
         Assert.Equal(3, PlayerPrefs.GetInt("CurrentLevel"));
+        g.Do("load Demo", "type LevelInput", "click LevelSelectionDemo.OnClickNext");
+        Assert.Contains("[scene] GamePlay", g.Do("wait 4.1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentLevel"));
+        Assert.Equal("", g.Errors);
     }
 }

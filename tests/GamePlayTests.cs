@@ -200,7 +200,7 @@ public class GamePlayTests
     public void PauseShowsAfterLoadingAndResumeReturns()
     {
         var g = new Play().Level();
-        Assert.Contains("[android] pauseGame", g.Do("click GameManager.OnClickPause"));
+        Assert.DoesNotContain("[android] pauseGame", g.Do("click GameManager.OnClickPause"));
         Assert.False(g.Active("MainCanvus"));
         Assert.Contains("[android] pauseGame", g.Do("wait 3.1"));
         Assert.True(g.Active("PausePanel"));
@@ -225,6 +225,15 @@ public class GamePlayTests
         }
         Assert.Equal(g["BusSpawn2"].transform.position, g["Bus"].transform.position);
         Assert.False(g.Active("Mid2-1-1") || g.Active("Finish2-1"));
+    }
+
+    [Fact]
+    public void RetryAfterAFinishedRouteLetsThePassengersOffAgain()
+    {
+        var g = new Play().Level().Board().Mids();
+        g.Do("move Bus Finish2-1 0 0 5", "wait 9", "click GameManager.OnClickRestart", "wait 0.1");
+        g.Board().Mids().Do("move Bus Finish2-1 0 0 5", "wait 2");
+        Assert.All(Riders(g), p => Assert.True(p.GetComponent<PassengerController>().outsideBus));
     }
 
     [Fact]
