@@ -35,10 +35,10 @@ public class Timer : MonoBehaviour
             {
                 RemainingTime = 0;
             }
-            int minion = (Mathf.FloorToInt(RemainingTime / 60));
-            int sec = Mathf.FloorToInt(RemainingTime - (minion * 60));
-            mins.text = string.Format("{00:00}", minion).ToString();
-            secs.text = string.Format("{00:00}", sec).ToString();
+            int minutes = (Mathf.FloorToInt(RemainingTime / 60));
+            int sec = Mathf.FloorToInt(RemainingTime - (minutes * 60));
+            mins.text = string.Format("{00:00}", minutes);
+            secs.text = string.Format("{00:00}", sec);
             // At zero, showLevelFailed is called every frame for as long as isTimeStart stays
             // true.
             if (RemainingTime <= 0)
@@ -48,8 +48,8 @@ public class Timer : MonoBehaviour
         }
         else
         {
-            mins.text = string.Format("{00:00}", 0).ToString();
-            secs.text = string.Format("{00:00}", 0).ToString();
+            mins.text = string.Format("{00:00}", 0);
+            secs.text = string.Format("{00:00}", 0);
         }
 
     }
