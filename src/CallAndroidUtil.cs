@@ -4,22 +4,22 @@ using UnityEngine;
 /// Calls into the current Android activity through the UnityPlayer class; works only on Android.
 /// </summary>
 public class CallAndroidUtil {
-    private static CallAndroidUtil getInstance;
+    private static CallAndroidUtil instance;
 
     public static CallAndroidUtil GetInstance
     {
         get
         {
-            if (getInstance == null)
+            if (instance == null)
             {
-                getInstance = new CallAndroidUtil();
+                instance = new CallAndroidUtil();
             }
 
-            return getInstance;
+            return instance;
         }
         set
         {
-            getInstance = value;
+            instance = value;
         }
     }
 
@@ -43,8 +43,7 @@ public class CallAndroidUtil {
         {
             using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                AndroidJavaObject obj = obj_Activity.Call<AndroidJavaObject>(method,args);
-                return obj;
+                return obj_Activity.Call<AndroidJavaObject>(method,args);
             } 
         }
     }
