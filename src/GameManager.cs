@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour
     bool isLevelComplete;
     bool islevelFailed;
     bool isLoading;
-    AsyncOperation ALLOperation;
+    AsyncOperation asyncLoader;
     int jobMoney;
     int pessengerComfortMoney;
     int timeBonusMoney;
@@ -444,7 +444,7 @@ public class GameManager : MonoBehaviour
     }
     void loadlevelMain()
     {
-        ALLOperation = SceneManager.LoadSceneAsync("MainMenu");
+        asyncLoader = SceneManager.LoadSceneAsync("MainMenu");
     }
 
 }
