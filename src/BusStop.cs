@@ -35,7 +35,7 @@ public class BusStop : MonoBehaviour {
 
     int count,newCount;
 
-    List<Transform> newWayPoints, tempList;
+    List<Transform> newWayPoints, pickWayPoints;
     List<GameObject> seatsList;
 
     [HideInInspector]
@@ -134,7 +134,7 @@ public class BusStop : MonoBehaviour {
         {
             foreach (var item in psg)
             {
-                item.GetComponent<PassengerController>().MovementTowardbus(tempList);
+                item.GetComponent<PassengerController>().MovementTowardbus(pickWayPoints);
                 count++;
             }
             isMoving = false;
@@ -386,11 +386,11 @@ public class BusStop : MonoBehaviour {
     {
         isPessengerGenrate = true;
 
-        tempList = new List<Transform>();
+        pickWayPoints = new List<Transform>();
         seatsList = new List<GameObject>();
         foreach (var item in wayPoints)
         {
-            tempList.Add(item);
+            pickWayPoints.Add(item);
         }
         foreach (var item in seats)
         {
