@@ -83,9 +83,7 @@ public class LevelSelection : MonoBehaviour
 
             routes[i].nextStation.text = gameController.cities[PlayerPrefs.GetInt("CurrentLevel") - 1].cityPath[i].endCityName;
 
-            string _DistanceShow = gameController.cities[PlayerPrefs.GetInt("CurrentLevel") - 1].cityPath[i].pathDistane.ToString() + " 千米";
-
-            routes[i].distance.text = _DistanceShow;
+            routes[i].distance.text = gameController.cities[PlayerPrefs.GetInt("CurrentLevel") - 1].cityPath[i].pathDistane.ToString() + " 千米";
 
             gameTime = gameController.cities[PlayerPrefs.GetInt("CurrentLevel") - 1].cityPath[i].gameShowTime;
 
@@ -94,9 +92,7 @@ public class LevelSelection : MonoBehaviour
 
             // With the "{00:00}" format, hours and minutes display as two digits, e.g. 1 shows as
             // "01".
-            string _TimeShow = (string.Format("{00:00}", hours) + " 小时 " + string.Format("{00:00}", minutes) + " 分钟");
-
-            routes[i].time.text = _TimeShow;
+            routes[i].time.text = string.Format("{00:00}", hours) + " 小时 " + string.Format("{00:00}", minutes) + " 分钟";
 
 
         }
